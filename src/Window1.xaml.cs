@@ -876,8 +876,9 @@ namespace PELSAFEN._3D
                 // This all-zero first row is an invariant the drawing code depends on. Data rows
                 // start at index 1, so row r of the result sits at dataSetArray[r + 1].
                 dataSetArray.Add(tempArray);
-                // _zunits counts only the data rows read below, not the zero row.
-                _zunits = 0;
+                // _zunits counts the zero row as well as the data rows read below, so that every
+                // row gets its box layer and its galaxy points.
+                _zunits = 1;
 
                 while (reader.Read())
                 {
@@ -1201,8 +1202,13 @@ namespace PELSAFEN._3D
                 case "galaxy_id":
                     startDate = GalaxyStartDatePicker.SelectedDate;
                     endDate = GalaxyEndDatePicker.SelectedDate;
+                    if (GalaxySearchParamBox.Text != "")
+                    {
+                        _workerId = GalaxySearchParamBox.Text;
+                    }
                     view = 1;
                     GetDataSet(view);
+                    GalaxySearchParamBox.Text = "";
                     if (dataSetArray.Count > 0)
                     {
                         DrawGalaxyModel();
@@ -1389,16 +1395,16 @@ namespace PELSAFEN._3D
                 aRecords.Add(aRecord);
             }
 
-            // The first line of the file supplies the column headers, and it also appears as a
-            // data row. An empty file makes this index throw.
+            // The first line of the file supplies the column headers only. An empty file makes this
+            // index throw.
             ObservableCollection<Property> dynamicCols = aRecords[0].Properties;
             drilldownDataGrid.Columns.Clear();
-            // Columns are built up to Count - 1, so the last field of each line is not shown.
-            for (int i = 0; i < dynamicCols.Count - 1; i++)
+            for (int i = 0; i < dynamicCols.Count; i++)
             {
                 Binding b = new Binding(string.Format("Properties[{0}].Value", i));
                 drilldownDataGrid.Columns.Add(new DataGridTextColumn() { Header = aRecords[0].Properties[i].Value, Binding = b });
             }
+            aRecords.RemoveAt(0);
             drilldownDataGrid.ItemsSource = aRecords;
         }
 
@@ -1720,8 +1726,8 @@ namespace PELSAFEN._3D
             pointAnimation.From = galcampos;
             GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, pointAnimation);
             GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, vectorAnimation);
-            galcampos = new Point3D(25, 1, 10);
-            galcamlook = new Vector3D(-25, 1, -10);
+            galcampos = new Point3D(25, 1, -10);
+            galcamlook = new Vector3D(-25, 1, 10);
         }
 
         private void GalaxyRotXPlus_Click(object sender, RoutedEventArgs e)
@@ -1752,7 +1758,7 @@ namespace PELSAFEN._3D
         {
             for (int i = 0; i < modelGalaxyGroupList.Count; i++)
             {
-                transformGalaxyGroupList[i].Children[2] = new RotateTransform3D(new AxisAngleRotation3D(new Vector3D(0, 1, 0), ((AxisAngleRotation3D)((RotateTransform3D)transformGalaxyGroupList[i].Children[2]).Rotation).Angle - 15));
+                transformGalaxyGroupList[i].Children[2] = new RotateTransform3D(new AxisAngleRotation3D(new Vector3D(0, 1, 0), ((AxisAngleRotation3D)((RotateTransform3D)transformGalaxyGroupList[i].Children[2]).Rotation).Angle - 5));
             }
         }
 
@@ -1768,7 +1774,7 @@ namespace PELSAFEN._3D
         {
             for (int i = 0; i < modelGalaxyGroupList.Count; i++)
             {
-                transformGalaxyGroupList[i].Children[3] = new RotateTransform3D(new AxisAngleRotation3D(new Vector3D(0, 0, 1), ((AxisAngleRotation3D)((RotateTransform3D)transformGalaxyGroupList[i].Children[3]).Rotation).Angle - 5));
+                transformGalaxyGroupList[i].Children[3] = new RotateTransform3D(new AxisAngleRotation3D(new Vector3D(0, 0, 1), ((AxisAngleRotation3D)((RotateTransform3D)transformGalaxyGroupList[i].Children[3]).Rotation).Angle - 15));
             }
         }
 
@@ -1807,7 +1813,7 @@ namespace PELSAFEN._3D
             if (view == 1)
             {
                 // See OnModelMouseDown. In the per-worker view, column 0 is a yyyymmdd date.
-                startDatePicker.SelectedDate = Convert.ToDateTime(dataSetArray[idx / _series][0].ToString().Substring(4, 2) + "/" + dataSetArray[idx / _series][0].ToString().Substring(6, 2) + "/" + dataSetArray[idx/_series][0].ToString().Substring(0, 4));
+                GalaxyStartDatePicker.SelectedDate = Convert.ToDateTime(dataSetArray[idx / _series][0].ToString().Substring(4, 2) + "/" + dataSetArray[idx / _series][0].ToString().Substring(6, 2) + "/" + dataSetArray[idx/_series][0].ToString().Substring(0, 4));
             }
             GalaxywrapPanel1.Children.Clear();
             int wbox = 70;
