@@ -1,7 +1,7 @@
 -- The Investigator Dashboard's database: the indicator matrix that GetDataSet reads, the workers that
--- Employee_Drilldown_v2 returns, and demo rows for the program's default dates (2011-09-18 and 2011-09-19).
+-- Employee_Drilldown_v2 returns, the cases, and demo rows for the program's default dates (2011-09-18 and 2011-09-19).
 -- Run with: sqlcmd -S "(localdb)\MSSQLLocalDB" -E -i db\Demo_PelsaFen_Reporting.sql
--- A second run keeps the database and lays the demo tables and rows anew.
+-- A second run keeps the database and its cases, and lays the demo tables and rows anew.
 IF DB_ID(N'Demo_PelsaFen_Reporting') IS NULL
     CREATE DATABASE [Demo_PelsaFen_Reporting];
 GO
@@ -36,6 +36,18 @@ CREATE TABLE [dbo].[demo_fact_indicator_matrix] (
     [Sys1AccessCt] float NULL, [Sys2AccessCt] float NULL, [Sys3AccessCt] float NULL, [VpnUpload]   float NULL, [DcAccessCt]  float NULL,
     PRIMARY KEY ([Worker_ID], [ReportDate])
 );
+
+-- The Cases tab's cases: Status is the last button pressed on the case, Investigator who has taken it.
+IF OBJECT_ID(N'dbo.demo_case') IS NULL
+    CREATE TABLE [dbo].[demo_case] (
+        [Case_ID]      int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+        [Worker_ID]    int           NOT NULL,
+        [Email]        nvarchar(100) NULL,
+        [Investigator] nvarchar(100) NULL,
+        [Status]       nvarchar(20)  NOT NULL,
+        [Notes]        nvarchar(max) NULL,
+        [Updated]      datetime      NOT NULL
+    );
 GO
 
 -- The worker's details; the program reads the email from the fourth column.

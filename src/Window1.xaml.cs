@@ -1353,10 +1353,100 @@ namespace PELSAFEN._3D
 
         private void CaseButton_Click(object sender, RoutedEventArgs e)
         {
-        }        
+            // The button's Tag is the status that it records on the case.
+            string status = ((Button)sender).Tag.ToString();
+            string caseId = Convert.ToString(CaseLabel1.Content);
+            // argsPq gets the email last, once OnHudTextMouseDown has read the worker's details.
+            if (status == "createcase" & !argsPq.ContainsKey("email"))
+            {
+                WorkflowStatusLabel.Text = "No worker to open a case for: double-click a value in the heads up display first.";
+            }
+            else if (status != "createcase" & caseId == "")
+            {
+                WorkflowStatusLabel.Text = "No case chosen: create a case or double-click one in the list.";
+            }
+            else
+            {
+                SqlConnection con = CaseConnection();
+                SqlCommand cmd = new SqlCommand();
+                cmd.Connection = con;
+                cmd.CommandType = CommandType.Text;
+                switch (status)
+                {
+                    case "createcase":
+                        cmd.CommandText = "INSERT INTO [dbo].[demo_case] ([Worker_ID], [Email], [Status], [Notes], [Updated]) OUTPUT INSERTED.[Case_ID] VALUES (@workerId, @email, @status, @notes, @updated)";
+                        cmd.Parameters.AddWithValue("@workerId", int.Parse(argsPq["id"]));
+                        cmd.Parameters.AddWithValue("@email", (object)argsPq["email"] ?? DBNull.Value);
+                        break;
+                    case "takecase":
+                    case "releasecase":
+                        // Take Case makes the Windows user the investigator, and Release Case clears it.
+                        cmd.CommandText = "UPDATE [dbo].[demo_case] SET [Investigator] = @investigator, [Status] = @status, [Notes] = @notes, [Updated] = @updated WHERE [Case_ID] = @caseId";
+                        cmd.Parameters.AddWithValue("@investigator", status == "takecase" ? (object)Environment.UserName : DBNull.Value);
+                        break;
+                    default:
+                        cmd.CommandText = "UPDATE [dbo].[demo_case] SET [Status] = @status, [Notes] = @notes, [Updated] = @updated WHERE [Case_ID] = @caseId";
+                        break;
+                }
+                cmd.Parameters.AddWithValue("@caseId", caseId);
+                cmd.Parameters.AddWithValue("@status", status);
+                cmd.Parameters.AddWithValue("@notes", NotesBox.Text);
+                cmd.Parameters.AddWithValue("@updated", DateTime.Now);
+                cmd.CommandTimeout = 120;
+                con.Open();
+                if (status == "createcase")
+                {
+                    caseId = cmd.ExecuteScalar().ToString();
+                    CaseLabel1.Content = caseId;
+                }
+                else
+                {
+                    cmd.ExecuteNonQuery();
+                }
+                con.Close();
+                WorkflowStatusLabel.Text = "Case " + caseId + ": " + status;
+            }
+            LoadCases();
+        }
 
         private void caseDataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
+            // Only a row chooses a case: a double-click on the headers or below the rows finds none.
+            DataGridRow row = ItemsControl.ContainerFromElement(caseDataGrid, (DependencyObject)e.OriginalSource) as DataGridRow;
+            if (row == null)
+            {
+                return;
+            }
+            DataRowView chosen = (DataRowView)row.Item;
+            CaseLabel1.Content = chosen["Case_ID"].ToString();
+            CaseLabel2.Content = chosen["Worker_ID"].ToString();
+            _workerId = chosen["Worker_ID"].ToString();
+            argsPq.Clear();
+            argsPq.Add("id", _workerId);
+            argsPq.Add("email", chosen["Email"].ToString());
+            NotesBox.Text = chosen["Notes"].ToString();
+            WorkflowStatusLabel.Text = "Case " + chosen["Case_ID"] + ": " + chosen["Status"] + ", investigator: " + chosen["Investigator"];
+        }
+
+        //Every case, newest first
+        private void LoadCases()
+        {
+            SqlConnection con = CaseConnection();
+            SqlCommand cmd = new SqlCommand();
+            cmd.Connection = con;
+            cmd.CommandType = CommandType.Text;
+            cmd.CommandText = "SELECT [Case_ID], [Worker_ID], [Email], [Investigator], [Status], [Notes], [Updated] FROM [dbo].[demo_case] ORDER BY [Case_ID] DESC";
+            cmd.CommandTimeout = 120;
+            con.Open();
+            DataTable cases = new DataTable();
+            cases.Load(cmd.ExecuteReader());
+            con.Close();
+            caseDataGrid.ItemsSource = cases.DefaultView;
+        }
+
+        private SqlConnection CaseConnection()
+        {
+            return new SqlConnection("Data Source=" + ConfigurationManager.AppSettings["Database"].ToString() + ";Database='Demo_PelsaFen_Reporting';Persist Security Info=False;Integrated Security=SSPI; Connect Timeout=120;Min Pool Size = 10; Max Pool Size = 100");
         }
 
         /// <summary>
