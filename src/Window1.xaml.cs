@@ -833,7 +833,7 @@ namespace PELSAFEN._3D
                 switch (dataview)
                 {
                     case 1:
-                        sqlCommand = "SELECT Convert(varchar(10),[ReportDate],112) AS \"Worker_ID\",[Sys1OutPage] AS \"Sys1OutPage\",[Sys2OutPage] AS \"Sys2OutPage\",[Sys3OutPage] AS \"Sys3OutPage\",[VpnOutUl] AS \"VpnOutUl\",[DcOutAct] as \"DcOutAct\",[NTL]+[NonAct] AS \"NTLNonAct\",[Sys1OutDoc] AS \"Sys1OutDoc\",[Sys2OutDoc] AS \"Sys2OutDoc\",[Sys3OutDoc] as \"Sys3OutDoc\", [VpnOutDl] as \"VpnOutDl\",[DcOutSys] as \"DcOutSys\",[NonReg] + [NonTech] as \"NonRegNonTech\",[Sys1OutHrs] as \"Sys1OutHrs\" ,[Sys2OutHrs] as \"Sys2OutHrs\",[Sys3OutHrs] as \"Sys3OutHrs\",[VpnOutHrs] as \"VpnOutHrs\", [DcOutHrs] as \"DcOutHrs\",[SecInc] as \"SecInc\",[Sys1Unauth] as \"Sys1Unauth\",[Sys2Unauth] as \"Sys2Unauth\", [Sys3Unauth] as \"Sys3Unauth\", [VpnUnauth] as \"VpnUnauth\", [Dc Unauth] as \"DcUnauth\",[Admin] as \"Admin\", [Blank2] as \" \",[CC] as \"CC\", [Blank1] as \" \", [VpnOutGeo] as \"OutGeo\", [DcOutChg] as \"OutChg\",[NTL]+[NonAct] AS \"NTLNonActVal\", [Sys1AccessCt] as \"Sys1AccessCt\", [Sys2AccessCt] as \"Sys2AccessCt\",[Sys3AccessCt] as \"Sys3AccessCt\",[VpnUpload] as \"VpnUpload\",[DcAccessCt] as \"DcAccessCt\",[Worker_ID],[Sys1DnctCt] as \"Sys1DnctCt\",[Sys2DnctCt] as \"Sys2DnctCt\",[Sys2DnctCt] as \"Sys2DnctCt\",[Sys3DnctCt] as \"Sys3DnctCt\", [VpnDownload] as \"VpnDownload\", [DcSystemCt] as \"DcSystemCt\" FROM [Demo_PelsaFen_Reporting].[dbo].[demo_fact_indicator_matrix] WHERE ([Worker_ID]=@workerId) ORDER BY [ReportDate] DESC ";
+                        sqlCommand = "SELECT Convert(varchar(10),[ReportDate],112) AS \"Worker_ID\",[Sys1OutPage] AS \"Sys1OutPage\",[Sys2OutPage] AS \"Sys2OutPage\",[Sys3OutPage] AS \"Sys3OutPage\",[VpnOutUl] AS \"VpnOutUl\",[DcOutAct] as \"DcOutAct\",[NTL]+[NonAct] AS \"NTLNonAct\",[Sys1OutDoc] AS \"Sys1OutDoc\",[Sys2OutDoc] AS \"Sys2OutDoc\",[Sys3OutDoc] as \"Sys3OutDoc\", [VpnOutDl] as \"VpnOutDl\",[DcOutSys] as \"DcOutSys\",[NonReg] + [NonTech] as \"NonRegNonTech\",[Sys1OutHrs] as \"Sys1OutHrs\" ,[Sys2OutHrs] as \"Sys2OutHrs\",[Sys3OutHrs] as \"Sys3OutHrs\",[VpnOutHrs] as \"VpnOutHrs\", [DcOutHrs] as \"DcOutHrs\",[SecInc] as \"SecInc\",[Sys1Unauth] as \"Sys1Unauth\",[Sys2Unauth] as \"Sys2Unauth\", [Sys3Unauth] as \"Sys3Unauth\", [VpnUnauth] as \"VpnUnauth\", [Dc Unauth] as \"DcUnauth\",[Admin] as \"Admin\", [Blank2] as \" \",[CC] as \"CC\", [Blank1] as \" \", [VpnOutGeo] as \"OutGeo\", [DcOutChg] as \"OutChg\",[NTL]+[NonAct] AS \"NTLNonActVal\",[Sys1DnctCt] as \"Sys1DnctCt\",[Sys2DnctCt] as \"Sys2DnctCt\",[Sys3DnctCt] as \"Sys3DnctCt\", [VpnDownload] as \"VpnDownload\", [DcSystemCt] as \"DcSystemCt\",[Worker_ID], [Sys1AccessCt] as \"Sys1AccessCt\", [Sys2AccessCt] as \"Sys2AccessCt\",[Sys3AccessCt] as \"Sys3AccessCt\",[VpnUpload] as \"VpnUpload\",[DcAccessCt] as \"DcAccessCt\", 0 as \"Perf\" FROM [Demo_PelsaFen_Reporting].[dbo].[demo_fact_indicator_matrix] WHERE ([Worker_ID]=@workerId) ORDER BY [ReportDate] DESC ";
                         break;
                     default:
                         // The column order here is what the HUD indexes by position. Reordering,
@@ -958,13 +958,13 @@ namespace PELSAFEN._3D
             hudValList.Add(19, "Distinct Ct");
             hudValList.Add(20, "Distinct Ct");
             hudValList.Add(21, "Distinct Ct");
-            hudValList.Add(22, "Upload");
+            hudValList.Add(22, "Download");
             hudValList.Add(23, "System Ct");
             hudValList.Add(24, "ID");
             hudValList.Add(25, "Access Ct");
             hudValList.Add(26, "Access Ct");
             hudValList.Add(27, "Access Ct");
-            hudValList.Add(28, "Download");
+            hudValList.Add(28, "Upload");
             hudValList.Add(29, "Access Ct");
     
         }
