@@ -824,8 +824,9 @@ namespace PELSAFEN._3D
         {
             try
             {
-                // Both lists are replaced before the query runs, so a failed query leaves them
-                // empty, and the Count > 0 checks in the callers then skip drawing.
+                // Both lists are replaced before the query runs, and the catch below empties the
+                // matrix again, so a failed query leaves no rows and the Count > 0 checks in the
+                // callers skip drawing.
                 dataSetArray = new List<double[]>(); //Matrix of values
                 sumrow = new List<double>(); //Matrix of column sums
 
@@ -908,7 +909,8 @@ namespace PELSAFEN._3D
             }
             catch (Exception err)
             {
-                System.Console.WriteLine(err.Message);
+                dataSetArray = new List<double[]>();
+                MessageBox.Show(err.Message);
             }
         }
 
