@@ -848,7 +848,7 @@ namespace PELSAFEN._3D
                 var connection = "Data Source=" + ConfigurationManager.AppSettings["Database"].ToString() + ";Database='Demo_PelsaFen_Reporting';Persist Security Info=False;Integrated Security=SSPI; Connect Timeout=120;Min Pool Size = 10; Max Pool Size = 100";
                 
 
-                SqlConnection con = new SqlConnection(connection);
+                using SqlConnection con = new SqlConnection(connection);
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = con;
                 cmd.CommandType = CommandType.Text;
@@ -862,7 +862,7 @@ namespace PELSAFEN._3D
 
                 con.Open();
 
-                SqlDataReader reader = cmd.ExecuteReader();
+                using SqlDataReader reader = cmd.ExecuteReader();
 
                 // _xunits temporarily holds the raw column count so that every row array is full
                 // width. It is reduced to the HUD row width after reading.
@@ -1310,7 +1310,7 @@ namespace PELSAFEN._3D
         private string getWorkerData()
         {
             var connection = "Data Source=" + ConfigurationManager.AppSettings["Database"].ToString() + ";Database='Demo_PelsaFen_Reporting';Persist Security Info=False;Integrated Security=SSPI; Connect Timeout=120;Min Pool Size = 10; Max Pool Size = 100";
-            SqlConnection con = new SqlConnection(connection);
+            using SqlConnection con = new SqlConnection(connection);
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = con;
             cmd.CommandType = CommandType.StoredProcedure;
@@ -1319,7 +1319,7 @@ namespace PELSAFEN._3D
             cmd.Parameters.AddWithValue("worker_id", int.Parse(argsPq["id"]));
             cmd.CommandTimeout = 120;
             con.Open();
-            SqlDataReader reader = cmd.ExecuteReader();
+            using SqlDataReader reader = cmd.ExecuteReader();
             string returnString = "";
             while (reader.Read())
             {
@@ -1369,7 +1369,7 @@ namespace PELSAFEN._3D
             }
             else
             {
-                SqlConnection con = CaseConnection();
+                using SqlConnection con = CaseConnection();
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = con;
                 cmd.CommandType = CommandType.Text;
@@ -1433,7 +1433,7 @@ namespace PELSAFEN._3D
         //Every case, newest first
         private void LoadCases()
         {
-            SqlConnection con = CaseConnection();
+            using SqlConnection con = CaseConnection();
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = con;
             cmd.CommandType = CommandType.Text;
@@ -1473,7 +1473,7 @@ namespace PELSAFEN._3D
         {
             // The file name is appended directly, so the configured directory must end with a path
             // separator.
-            StreamReader iostream = new StreamReader(ConfigurationManager.AppSettings["DrilldownDirectory"].ToString() + DrilldownGrid.SelectedItem.ToString());
+            using StreamReader iostream = new StreamReader(ConfigurationManager.AppSettings["DrilldownDirectory"].ToString() + DrilldownGrid.SelectedItem.ToString());
             ObservableCollection<Record> aRecords = new ObservableCollection<Record>();
             while (!iostream.EndOfStream)
             {
