@@ -975,22 +975,42 @@ namespace PELSAFEN._3D
 
         private void CamXPlus_Click(object sender, RoutedEventArgs e)
         {
+            myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
+            myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
+            myPCamera.Position = campos;
+            myPCamera.LookDirection = camlook;
             myPCamera.Position = new Point3D(myPCamera.Position.X + 0.5, myPCamera.Position.Y, myPCamera.Position.Z);
+            campos = myPCamera.Position;
         }
 
         private void CamXMinus_Click(object sender, RoutedEventArgs e)
         {
+            myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
+            myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
+            myPCamera.Position = campos;
+            myPCamera.LookDirection = camlook;
             myPCamera.Position = new Point3D(myPCamera.Position.X - 0.5, myPCamera.Position.Y, myPCamera.Position.Z);
+            campos = myPCamera.Position;
         }
 
         private void CamYPlus_Click(object sender, RoutedEventArgs e)
         {
+            myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
+            myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
+            myPCamera.Position = campos;
+            myPCamera.LookDirection = camlook;
             myPCamera.Position = new Point3D(myPCamera.Position.X, myPCamera.Position.Y + 0.5, myPCamera.Position.Z);
+            campos = myPCamera.Position;
         }
 
         private void CamYMinus_Click(object sender, RoutedEventArgs e)
         {
+            myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
+            myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
+            myPCamera.Position = campos;
+            myPCamera.LookDirection = camlook;
             myPCamera.Position = new Point3D(myPCamera.Position.X, myPCamera.Position.Y - 0.5, myPCamera.Position.Z);
+            campos = myPCamera.Position;
         }
 
         private void CamZPlus_Click(object sender, RoutedEventArgs e)
@@ -1028,7 +1048,12 @@ namespace PELSAFEN._3D
 
         private void EyeXPlus_Click(object sender, RoutedEventArgs e)
         {
+            myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
+            myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
+            myPCamera.Position = campos;
+            myPCamera.LookDirection = camlook;
             myPCamera.LookDirection = new Vector3D(myPCamera.LookDirection.X+0.5, myPCamera.LookDirection.Y, myPCamera.LookDirection.Z);
+            camlook = myPCamera.LookDirection;
         }
 
         private void EyeYPlus_Click(object sender, RoutedEventArgs e)
@@ -1088,7 +1113,12 @@ namespace PELSAFEN._3D
 
         private void EyeXMinus_Click(object sender, RoutedEventArgs e)
         {
+            myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
+            myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
+            myPCamera.Position = campos;
+            myPCamera.LookDirection = camlook;
             myPCamera.LookDirection = new Vector3D(myPCamera.LookDirection.X - 0.5, myPCamera.LookDirection.Y, myPCamera.LookDirection.Z);
+            camlook = myPCamera.LookDirection;
         }
 
         private void EyeYMinus_Click(object sender, RoutedEventArgs e)
@@ -1784,27 +1814,52 @@ namespace PELSAFEN._3D
 
         private void GalaxyEyeXPlus_Click(object sender, RoutedEventArgs e)
         {
+            GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
+            GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
+            GalaxyPCamera.Position = galcampos;
+            GalaxyPCamera.LookDirection = galcamlook;
             GalaxyPCamera.LookDirection = new Vector3D(GalaxyPCamera.LookDirection.X + 0.5, GalaxyPCamera.LookDirection.Y, GalaxyPCamera.LookDirection.Z);
+            galcamlook = GalaxyPCamera.LookDirection;
         }
 
         private void GalaxyEyeYPlus_Click(object sender, RoutedEventArgs e)
         {
+            GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
+            GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
+            GalaxyPCamera.Position = galcampos;
+            GalaxyPCamera.LookDirection = galcamlook;
             GalaxyPCamera.LookDirection = new Vector3D(GalaxyPCamera.LookDirection.X, GalaxyPCamera.LookDirection.Y + 0.5, GalaxyPCamera.LookDirection.Z);
+            galcamlook = GalaxyPCamera.LookDirection;
         }
 
         private void GalaxyEyeZPlus_Click(object sender, RoutedEventArgs e)
         {
+            GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
+            GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
+            GalaxyPCamera.Position = galcampos;
+            GalaxyPCamera.LookDirection = galcamlook;
             GalaxyPCamera.LookDirection = new Vector3D(GalaxyPCamera.LookDirection.X, GalaxyPCamera.LookDirection.Y, GalaxyPCamera.LookDirection.Z + 0.5);
+            galcamlook = GalaxyPCamera.LookDirection;
         }
 
         private void GalaxyEyeXMinus_Click(object sender, RoutedEventArgs e)
         {
+            GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
+            GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
+            GalaxyPCamera.Position = galcampos;
+            GalaxyPCamera.LookDirection = galcamlook;
             GalaxyPCamera.LookDirection = new Vector3D(GalaxyPCamera.LookDirection.X - 0.5, GalaxyPCamera.LookDirection.Y, GalaxyPCamera.LookDirection.Z);
+            galcamlook = GalaxyPCamera.LookDirection;
         }
 
         private void GalaxyEyeYMinus_Click(object sender, RoutedEventArgs e)
         {
+            GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
+            GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
+            GalaxyPCamera.Position = galcampos;
+            GalaxyPCamera.LookDirection = galcamlook;
             GalaxyPCamera.LookDirection = new Vector3D(GalaxyPCamera.LookDirection.X, GalaxyPCamera.LookDirection.Y - 0.5, GalaxyPCamera.LookDirection.Z);
+            galcamlook = GalaxyPCamera.LookDirection;
         }
 
         private void GalaxyEyeZMinus_Click(object sender, RoutedEventArgs e)
