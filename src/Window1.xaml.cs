@@ -50,7 +50,7 @@ namespace PELSAFEN._3D
 
         private IList<Transform3DGroup> transformGroupList;
         private IList<Transform3DGroup> pushpinTransformGroupList;
-        private IList<Model3DGroup> modelGroupList;
+        private IList<Model3DGroup> modelGroupList = new List<Model3DGroup>();
         private IList<ModelUIElement3D> modelUIList;
 
         private IList<Model3DGroup> pushpinGroupList;
@@ -58,7 +58,7 @@ namespace PELSAFEN._3D
 
         private RotateTransform3D GalaxyRotateTransform;
         private IList<Transform3DGroup> transformGalaxyGroupList;
-        private IList<Model3DGroup> modelGalaxyGroupList;
+        private IList<Model3DGroup> modelGalaxyGroupList = new List<Model3DGroup>();
         private IList<ModelUIElement3D> modelGalaxyUIList;
         
 
@@ -688,12 +688,12 @@ namespace PELSAFEN._3D
                 // queries with.
                 _workerId = dataSetArray[idx][0].ToString();
             }
-            if (view == 1)
+            if (view == 1 & idx > 0)
             {
                 // In the per-worker view, column 0 is the report date formatted as yyyymmdd (SQL
                 // style 112) and read back as a number. For example, 20110918 becomes "09/18/2011"
                 // for Convert.ToDateTime. This relies on the current culture reading
-                // month/day/year.
+                // month/day/year. Row 0, the first layer, is the all-zero row and has no date.
                 startDatePicker.SelectedDate = Convert.ToDateTime(dataSetArray[idx][0].ToString().Substring(4, 2) + "/" + dataSetArray[idx][0].ToString().Substring(6, 2) + "/" + dataSetArray[idx][0].ToString().Substring(0, 4));
             }
             wrapPanel1.Children.Clear();
@@ -1061,7 +1061,11 @@ namespace PELSAFEN._3D
             
            
             // The last box's own translation is its grid position, taken from Children[0] as built
-            // in DrawSomeModels. This throws if no boxes were drawn.
+            // in DrawSomeModels. Before any boxes are drawn there is none, and the camera stays.
+            if (_vertices == 0)
+            {
+                return;
+            }
             var centerOfItem =  transformGroupList[_vertices-1].Children[0].Value;
             Point3D point =
                 new Point3D(centerOfItem.OffsetX, transformGroupList[_vertices - 1].Children[0].Value.OffsetY, transformGroupList[_vertices - 1].Children[0].Value.OffsetZ);
@@ -1089,6 +1093,10 @@ namespace PELSAFEN._3D
 
         private void EyeZPlus_Click(object sender, RoutedEventArgs e)
         {
+            if (_vertices == 0)
+            {
+                return;
+            }
             var centerOfItem =  transformGroupList[_vertices - 1].Children[0].Value;
             Point3D point =
                 new Point3D(centerOfItem.OffsetX, transformGroupList[_vertices - 1].Children[0].Value.OffsetY, transformGroupList[_vertices - 1].Children[0].Value.OffsetZ);
@@ -1140,6 +1148,10 @@ namespace PELSAFEN._3D
         //Travel all the way to end 
         private void EndTravel_Click(object sender, RoutedEventArgs e)
         {
+            if (_vertices == 0)
+            {
+                return;
+            }
             var centerOfItem = transformGroupList[_vertices - 1].Children[0].Value;
             Point3D point =
                 new Point3D(centerOfItem.OffsetX, transformGroupList[_vertices - 1].Children[0].Value.OffsetY, transformGroupList[_vertices - 1].Children[0].Value.OffsetZ);
@@ -1501,6 +1513,11 @@ namespace PELSAFEN._3D
 
         private void DrilldownGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
+            // A double-click on the list with no file chosen opens nothing.
+            if (DrilldownGrid.SelectedItem == null)
+            {
+                return;
+            }
             // The file name is appended directly, so the configured directory must end with a path
             // separator.
             using StreamReader iostream = new StreamReader(ConfigurationManager.AppSettings["DrilldownDirectory"].ToString() + DrilldownGrid.SelectedItem.ToString());
