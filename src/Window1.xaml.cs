@@ -36,8 +36,8 @@ namespace PELSAFEN._3D
         private static int _vertices = _xunits* _yunits* _zunits;
         private static int _rotateidx;
         private static int _series;
-        private static int _endsecs = 15000;
-        private static int _acrosssecs = 7000;
+        private static int _endmillis = 15000;
+        private static int _acrossmillis = 7000;
 
         private RotateTransform3D myRotateTransform;
 
@@ -1075,10 +1075,10 @@ namespace PELSAFEN._3D
                 myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
 
             }
-            // The camera sweeps over _acrosssecs milliseconds (7000) from the stored pose to the
+            // The camera sweeps over _acrossmillis milliseconds (7000) from the stored pose to the
             // opposite side of the grid.
-            Vector3DAnimation vectorAnimation = new Vector3DAnimation(new Vector3D(-10, -5, -3), new Duration(TimeSpan.FromMilliseconds(_acrosssecs)));
-            Point3DAnimation pointAnimation = new Point3DAnimation(new Point3D(10, 5, 2.8), new Duration(TimeSpan.FromMilliseconds(_acrosssecs)));
+            Vector3DAnimation vectorAnimation = new Vector3DAnimation(new Vector3D(-10, -5, -3), new Duration(TimeSpan.FromMilliseconds(_acrossmillis)));
+            Point3DAnimation pointAnimation = new Point3DAnimation(new Point3D(10, 5, 2.8), new Duration(TimeSpan.FromMilliseconds(_acrossmillis)));
             vectorAnimation.From = camlook;
             pointAnimation.From = campos;
             myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, pointAnimation);
@@ -1106,10 +1106,10 @@ namespace PELSAFEN._3D
                 myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
 
             }
-            Vector3DAnimation vectorAnimation = new Vector3DAnimation(new Vector3D(-8, -5, 7.8), new Duration(TimeSpan.FromMilliseconds(_acrosssecs)));
+            Vector3DAnimation vectorAnimation = new Vector3DAnimation(new Vector3D(-8, -5, 7.8), new Duration(TimeSpan.FromMilliseconds(_acrossmillis)));
             // The target Z follows the last layer's depth, so the view ends 5 units past the
             // deepest boxes, however many layers were loaded.
-            Point3DAnimation pointAnimation = new Point3DAnimation(new Point3D(8, 5, point.Z - 5), new Duration(TimeSpan.FromMilliseconds(_acrosssecs)));
+            Point3DAnimation pointAnimation = new Point3DAnimation(new Point3D(8, 5, point.Z - 5), new Duration(TimeSpan.FromMilliseconds(_acrossmillis)));
             vectorAnimation.From = camlook;
             pointAnimation.From = campos;
             myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, pointAnimation);
@@ -1134,9 +1134,9 @@ namespace PELSAFEN._3D
             myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
             myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
             // This returns to the initial position set in DrawSomeModels, (-10, 5, 3), over
-            // _endsecs milliseconds.
-            Vector3DAnimation vectorAnimation = new Vector3DAnimation(new Vector3D(10, -5, -5.8), new Duration(TimeSpan.FromMilliseconds(_endsecs)));
-            Point3DAnimation pointAnimation = new Point3DAnimation(new Point3D(-10, 5, 3), new Duration(TimeSpan.FromMilliseconds(_endsecs)));
+            // _endmillis milliseconds.
+            Vector3DAnimation vectorAnimation = new Vector3DAnimation(new Vector3D(10, -5, -5.8), new Duration(TimeSpan.FromMilliseconds(_endmillis)));
+            Point3DAnimation pointAnimation = new Point3DAnimation(new Point3D(-10, 5, 3), new Duration(TimeSpan.FromMilliseconds(_endmillis)));
             vectorAnimation.From = camlook;
             pointAnimation.From = campos;
             myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, pointAnimation);
@@ -1157,10 +1157,10 @@ namespace PELSAFEN._3D
                 new Point3D(centerOfItem.OffsetX, transformGroupList[_vertices - 1].Children[0].Value.OffsetY, transformGroupList[_vertices - 1].Children[0].Value.OffsetZ);
             myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
             myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-            Vector3DAnimation vectorAnimation = new Vector3DAnimation(new Vector3D(10, -5, 5.8), new Duration(TimeSpan.FromMilliseconds(_endsecs)));
+            Vector3DAnimation vectorAnimation = new Vector3DAnimation(new Vector3D(10, -5, 5.8), new Duration(TimeSpan.FromMilliseconds(_endmillis)));
             // The end point is offset from the last box by (-10, +5, -4.2). It is derived from
             // that box, so it tracks the grid depth.
-            Point3DAnimation pointAnimation = new Point3DAnimation(new Point3D(point.X -10 , point.Y + 5, point.Z + 5.8 - 10), new Duration(TimeSpan.FromMilliseconds(_endsecs)));            
+            Point3DAnimation pointAnimation = new Point3DAnimation(new Point3D(point.X -10 , point.Y + 5, point.Z + 5.8 - 10), new Duration(TimeSpan.FromMilliseconds(_endmillis)));            
             vectorAnimation.From = camlook;
             pointAnimation.From = campos;
             myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, pointAnimation);
@@ -1884,8 +1884,8 @@ namespace PELSAFEN._3D
             Point3D origin = new Point3D(0, 0, 0);
             GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
             GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-            Vector3DAnimation vectorAnimation = new Vector3DAnimation(new Vector3D(-25, 1, 10), new Duration(TimeSpan.FromMilliseconds(_endsecs)));
-            Point3DAnimation pointAnimation = new Point3DAnimation(new Point3D(25, 1, -10), new Duration(TimeSpan.FromMilliseconds(_endsecs)));
+            Vector3DAnimation vectorAnimation = new Vector3DAnimation(new Vector3D(-25, 1, 10), new Duration(TimeSpan.FromMilliseconds(_endmillis)));
+            Point3DAnimation pointAnimation = new Point3DAnimation(new Point3D(25, 1, -10), new Duration(TimeSpan.FromMilliseconds(_endmillis)));
             vectorAnimation.From = galcamlook;
             pointAnimation.From = galcampos;
             GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, pointAnimation);
