@@ -194,7 +194,7 @@ namespace PELSAFEN._3D
             myViewport.Name = "myViewport";
             // A right click on the empty viewport is routed to the pushpin handler, where the cast
             // fails and nothing is added.
-            myViewport.MouseRightButtonUp += new MouseButtonEventHandler(grid2_MouseRightButtonDown);
+            myViewport.MouseRightButtonUp += new MouseButtonEventHandler(OnModelMouseRightButtonUp);
 
             allModels = new System.Windows.Media.Media3D.Model3DGroup();
             ModelVisual3D visual3DContainer = new ModelVisual3D();
@@ -316,7 +316,7 @@ namespace PELSAFEN._3D
                         modelUIList[i].Transform = transformGroupList[i];
                         modelUIList[i].MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(OnModelMouseDown);
                         modelUIList[i].MouseEnter += new System.Windows.Input.MouseEventHandler(OnModelMouseOver);
-                        modelUIList[i].MouseRightButtonUp += new System.Windows.Input.MouseButtonEventHandler(grid2_MouseRightButtonDown);
+                        modelUIList[i].MouseRightButtonUp += new System.Windows.Input.MouseButtonEventHandler(OnModelMouseRightButtonUp);
                         allModels.Children.Add(modelGroupList[i]);
                 }
             }
@@ -2078,7 +2078,7 @@ namespace PELSAFEN._3D
             endDate = GalaxyEndDatePicker.SelectedDate;
         }
 
-        private void grid2_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
+        private void OnModelMouseRightButtonUp(object sender, MouseButtonEventArgs e)
         {
             try
             {
