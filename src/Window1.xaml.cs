@@ -1060,15 +1060,11 @@ namespace PELSAFEN._3D
         {
             
            
-            // The last box's own translation is its grid position, taken from Children[0] as built
-            // in DrawSomeModels. Before any boxes are drawn there is none, and the camera stays.
+            // Before any boxes are drawn there is nothing to travel across, and the camera stays.
             if (_vertices == 0)
             {
                 return;
             }
-            var centerOfItem =  transformGroupList[_vertices-1].Children[0].Value;
-            Point3D point =
-                new Point3D(centerOfItem.OffsetX, transformGroupList[_vertices - 1].Children[0].Value.OffsetY, transformGroupList[_vertices - 1].Children[0].Value.OffsetZ);
             if (myPCamera.HasAnimatedProperties)
             {
                 myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
@@ -1093,13 +1089,15 @@ namespace PELSAFEN._3D
 
         private void EyeZPlus_Click(object sender, RoutedEventArgs e)
         {
+            // The last box's own translation is its grid position, taken from Children[0] as built
+            // in DrawSomeModels. Before any boxes are drawn there is none, and the camera stays.
             if (_vertices == 0)
             {
                 return;
             }
             var centerOfItem =  transformGroupList[_vertices - 1].Children[0].Value;
             Point3D point =
-                new Point3D(centerOfItem.OffsetX, transformGroupList[_vertices - 1].Children[0].Value.OffsetY, transformGroupList[_vertices - 1].Children[0].Value.OffsetZ);
+                new Point3D(centerOfItem.OffsetX, centerOfItem.OffsetY, centerOfItem.OffsetZ);
             if (myPCamera.HasAnimatedProperties)
             {
                 myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
@@ -1154,7 +1152,7 @@ namespace PELSAFEN._3D
             }
             var centerOfItem = transformGroupList[_vertices - 1].Children[0].Value;
             Point3D point =
-                new Point3D(centerOfItem.OffsetX, transformGroupList[_vertices - 1].Children[0].Value.OffsetY, transformGroupList[_vertices - 1].Children[0].Value.OffsetZ);
+                new Point3D(centerOfItem.OffsetX, centerOfItem.OffsetY, centerOfItem.OffsetZ);
             myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
             myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
             Vector3DAnimation vectorAnimation = new Vector3DAnimation(new Vector3D(10, -5, 5.8), new Duration(TimeSpan.FromMilliseconds(_endmillis)));
@@ -1541,7 +1539,7 @@ namespace PELSAFEN._3D
             for (int i = 0; i < dynamicCols.Count; i++)
             {
                 Binding b = new Binding(string.Format("Properties[{0}].Value", i));
-                drilldownDataGrid.Columns.Add(new DataGridTextColumn() { Header = aRecords[0].Properties[i].Value, Binding = b });
+                drilldownDataGrid.Columns.Add(new DataGridTextColumn() { Header = dynamicCols[i].Value, Binding = b });
             }
             aRecords.RemoveAt(0);
             drilldownDataGrid.ItemsSource = aRecords;
@@ -1881,7 +1879,6 @@ namespace PELSAFEN._3D
 
         private void GalaxyEyeZMinus_Click(object sender, RoutedEventArgs e)
         {
-            Point3D origin = new Point3D(0, 0, 0);
             GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
             GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
             Vector3DAnimation vectorAnimation = new Vector3DAnimation(new Vector3D(-25, 1, 10), new Duration(TimeSpan.FromMilliseconds(_endmillis)));
