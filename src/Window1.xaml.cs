@@ -973,60 +973,49 @@ namespace PELSAFEN._3D
 
         //Mouse event handler for each 3D button
 
-        private void CamXPlus_Click(object sender, RoutedEventArgs e)
+        private void RestoreCameraPose()
         {
+            // A running animation overrides the local value. It is cleared first so that the
+            // assignments below take effect.
             myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
             myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
+            // The camera is restored to the stored end point of the last move, so a step applies
+            // to where a travel animation finished, not to the pre-animation base value.
             myPCamera.Position = campos;
             myPCamera.LookDirection = camlook;
+        }
+
+        private void CamXPlus_Click(object sender, RoutedEventArgs e)
+        {
+            RestoreCameraPose();
             myPCamera.Position = new Point3D(myPCamera.Position.X + 0.5, myPCamera.Position.Y, myPCamera.Position.Z);
             campos = myPCamera.Position;
         }
 
         private void CamXMinus_Click(object sender, RoutedEventArgs e)
         {
-            myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-            myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-            myPCamera.Position = campos;
-            myPCamera.LookDirection = camlook;
+            RestoreCameraPose();
             myPCamera.Position = new Point3D(myPCamera.Position.X - 0.5, myPCamera.Position.Y, myPCamera.Position.Z);
             campos = myPCamera.Position;
         }
 
         private void CamYPlus_Click(object sender, RoutedEventArgs e)
         {
-            myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-            myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-            myPCamera.Position = campos;
-            myPCamera.LookDirection = camlook;
+            RestoreCameraPose();
             myPCamera.Position = new Point3D(myPCamera.Position.X, myPCamera.Position.Y + 0.5, myPCamera.Position.Z);
             campos = myPCamera.Position;
         }
 
         private void CamYMinus_Click(object sender, RoutedEventArgs e)
         {
-            myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-            myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-            myPCamera.Position = campos;
-            myPCamera.LookDirection = camlook;
+            RestoreCameraPose();
             myPCamera.Position = new Point3D(myPCamera.Position.X, myPCamera.Position.Y - 0.5, myPCamera.Position.Z);
             campos = myPCamera.Position;
         }
 
         private void CamZPlus_Click(object sender, RoutedEventArgs e)
         {
-            // A running animation overrides the local value. It is cleared first so that the
-            // assignments below take effect.
-            if (myPCamera.HasAnimatedProperties)
-            {
-                myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-                myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-
-            }
-            // The camera is restored to the stored end point of the last move, so a step applies
-            // to where a travel animation finished, not to the pre-animation base value.
-            myPCamera.Position = campos;
-            myPCamera.LookDirection = camlook;
+            RestoreCameraPose();
             myPCamera.Position = new Point3D(myPCamera.Position.X, myPCamera.Position.Y, myPCamera.Position.Z + 0.5);
             // campos is kept in step so that the next animation starts from this position.
             campos = myPCamera.Position;
@@ -1034,24 +1023,14 @@ namespace PELSAFEN._3D
 
         private void CamZMinus_Click(object sender, RoutedEventArgs e)
         {
-            if (myPCamera.HasAnimatedProperties)
-            {
-                myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-                myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-
-            }
-            myPCamera.Position = campos;
-            myPCamera.LookDirection = camlook;
+            RestoreCameraPose();
             myPCamera.Position = new Point3D(myPCamera.Position.X, myPCamera.Position.Y, myPCamera.Position.Z - 0.5);
             campos = myPCamera.Position;
         }
 
         private void EyeXPlus_Click(object sender, RoutedEventArgs e)
         {
-            myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-            myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-            myPCamera.Position = campos;
-            myPCamera.LookDirection = camlook;
+            RestoreCameraPose();
             myPCamera.LookDirection = new Vector3D(myPCamera.LookDirection.X+0.5, myPCamera.LookDirection.Y, myPCamera.LookDirection.Z);
             camlook = myPCamera.LookDirection;
         }
@@ -1119,10 +1098,7 @@ namespace PELSAFEN._3D
 
         private void EyeXMinus_Click(object sender, RoutedEventArgs e)
         {
-            myPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-            myPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-            myPCamera.Position = campos;
-            myPCamera.LookDirection = camlook;
+            RestoreCameraPose();
             myPCamera.LookDirection = new Vector3D(myPCamera.LookDirection.X - 0.5, myPCamera.LookDirection.Y, myPCamera.LookDirection.Z);
             camlook = myPCamera.LookDirection;
         }
@@ -1734,19 +1710,19 @@ namespace PELSAFEN._3D
             }
         }
 
-        private void GalaxyCamXPlus_Click(object sender, RoutedEventArgs e)
+        private void RestoreGalaxyCameraPose()
         {
-            if (GalaxyPCamera.HasAnimatedProperties)
-            {
-                GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-                GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-
-            }
             // Any animation is cleared and the stored pose restored, as on the box tab, so that
             // steps apply to the last travel end point.
+            GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
+            GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
             GalaxyPCamera.Position = galcampos;
             GalaxyPCamera.LookDirection = galcamlook;
+        }
 
+        private void GalaxyCamXPlus_Click(object sender, RoutedEventArgs e)
+        {
+            RestoreGalaxyCameraPose();
             GalaxyPCamera.Position = new Point3D(GalaxyPCamera.Position.X + 0.5, GalaxyPCamera.Position.Y, GalaxyPCamera.Position.Z);
             galcampos = GalaxyPCamera.Position;
             galcamlook = GalaxyPCamera.LookDirection;
@@ -1754,14 +1730,7 @@ namespace PELSAFEN._3D
 
         private void GalaxyCamXMinus_Click(object sender, RoutedEventArgs e)
         {
-            if (GalaxyPCamera.HasAnimatedProperties)
-            {
-                GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-                GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-
-            }
-            GalaxyPCamera.Position = galcampos;
-            GalaxyPCamera.LookDirection = galcamlook;
+            RestoreGalaxyCameraPose();
             GalaxyPCamera.Position = new Point3D(GalaxyPCamera.Position.X - 0.5, GalaxyPCamera.Position.Y, GalaxyPCamera.Position.Z);
             galcampos = GalaxyPCamera.Position;
             galcamlook = GalaxyPCamera.LookDirection;
@@ -1769,14 +1738,7 @@ namespace PELSAFEN._3D
 
         private void GalaxyCamYPlus_Click(object sender, RoutedEventArgs e)
         {
-            if (GalaxyPCamera.HasAnimatedProperties)
-            {
-                GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-                GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-
-            }
-            GalaxyPCamera.Position = galcampos;
-            GalaxyPCamera.LookDirection = galcamlook;
+            RestoreGalaxyCameraPose();
             GalaxyPCamera.Position = new Point3D(GalaxyPCamera.Position.X, GalaxyPCamera.Position.Y + 0.5, GalaxyPCamera.Position.Z);
             galcampos = GalaxyPCamera.Position;
             galcamlook = GalaxyPCamera.LookDirection;
@@ -1784,14 +1746,7 @@ namespace PELSAFEN._3D
 
         private void GalaxyCamYMinus_Click(object sender, RoutedEventArgs e)
         {
-            if (GalaxyPCamera.HasAnimatedProperties)
-            {
-                GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-                GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-
-            }
-            GalaxyPCamera.Position = galcampos;
-            GalaxyPCamera.LookDirection = galcamlook;
+            RestoreGalaxyCameraPose();
             GalaxyPCamera.Position = new Point3D(GalaxyPCamera.Position.X, GalaxyPCamera.Position.Y - 0.5, GalaxyPCamera.Position.Z);
             galcampos = GalaxyPCamera.Position;
             galcamlook = GalaxyPCamera.LookDirection;
@@ -1799,14 +1754,7 @@ namespace PELSAFEN._3D
 
         private void GalaxyCamZPlus_Click(object sender, RoutedEventArgs e)
         {
-            if (GalaxyPCamera.HasAnimatedProperties)
-            {
-                GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-                GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-
-            }
-            GalaxyPCamera.Position = galcampos;
-            GalaxyPCamera.LookDirection = galcamlook;
+            RestoreGalaxyCameraPose();
             GalaxyPCamera.Position = new Point3D(GalaxyPCamera.Position.X, GalaxyPCamera.Position.Y, GalaxyPCamera.Position.Z + 0.5);
             galcampos = GalaxyPCamera.Position;
             galcamlook = GalaxyPCamera.LookDirection;
@@ -1814,14 +1762,7 @@ namespace PELSAFEN._3D
 
         private void GalaxyCamZMinus_Click(object sender, RoutedEventArgs e)
         {
-            if (GalaxyPCamera.HasAnimatedProperties)
-            {
-                GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-                GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-
-            }
-            GalaxyPCamera.Position = galcampos;
-            GalaxyPCamera.LookDirection = galcamlook;
+            RestoreGalaxyCameraPose();
             GalaxyPCamera.Position = new Point3D(GalaxyPCamera.Position.X, GalaxyPCamera.Position.Y, GalaxyPCamera.Position.Z - 0.5);
             galcampos = GalaxyPCamera.Position;
             galcamlook = GalaxyPCamera.LookDirection;
@@ -1829,50 +1770,35 @@ namespace PELSAFEN._3D
 
         private void GalaxyEyeXPlus_Click(object sender, RoutedEventArgs e)
         {
-            GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-            GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-            GalaxyPCamera.Position = galcampos;
-            GalaxyPCamera.LookDirection = galcamlook;
+            RestoreGalaxyCameraPose();
             GalaxyPCamera.LookDirection = new Vector3D(GalaxyPCamera.LookDirection.X + 0.5, GalaxyPCamera.LookDirection.Y, GalaxyPCamera.LookDirection.Z);
             galcamlook = GalaxyPCamera.LookDirection;
         }
 
         private void GalaxyEyeYPlus_Click(object sender, RoutedEventArgs e)
         {
-            GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-            GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-            GalaxyPCamera.Position = galcampos;
-            GalaxyPCamera.LookDirection = galcamlook;
+            RestoreGalaxyCameraPose();
             GalaxyPCamera.LookDirection = new Vector3D(GalaxyPCamera.LookDirection.X, GalaxyPCamera.LookDirection.Y + 0.5, GalaxyPCamera.LookDirection.Z);
             galcamlook = GalaxyPCamera.LookDirection;
         }
 
         private void GalaxyEyeZPlus_Click(object sender, RoutedEventArgs e)
         {
-            GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-            GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-            GalaxyPCamera.Position = galcampos;
-            GalaxyPCamera.LookDirection = galcamlook;
+            RestoreGalaxyCameraPose();
             GalaxyPCamera.LookDirection = new Vector3D(GalaxyPCamera.LookDirection.X, GalaxyPCamera.LookDirection.Y, GalaxyPCamera.LookDirection.Z + 0.5);
             galcamlook = GalaxyPCamera.LookDirection;
         }
 
         private void GalaxyEyeXMinus_Click(object sender, RoutedEventArgs e)
         {
-            GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-            GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-            GalaxyPCamera.Position = galcampos;
-            GalaxyPCamera.LookDirection = galcamlook;
+            RestoreGalaxyCameraPose();
             GalaxyPCamera.LookDirection = new Vector3D(GalaxyPCamera.LookDirection.X - 0.5, GalaxyPCamera.LookDirection.Y, GalaxyPCamera.LookDirection.Z);
             galcamlook = GalaxyPCamera.LookDirection;
         }
 
         private void GalaxyEyeYMinus_Click(object sender, RoutedEventArgs e)
         {
-            GalaxyPCamera.BeginAnimation(PerspectiveCamera.PositionProperty, null);
-            GalaxyPCamera.BeginAnimation(PerspectiveCamera.LookDirectionProperty, null);
-            GalaxyPCamera.Position = galcampos;
-            GalaxyPCamera.LookDirection = galcamlook;
+            RestoreGalaxyCameraPose();
             GalaxyPCamera.LookDirection = new Vector3D(GalaxyPCamera.LookDirection.X, GalaxyPCamera.LookDirection.Y - 0.5, GalaxyPCamera.LookDirection.Z);
             galcamlook = GalaxyPCamera.LookDirection;
         }
