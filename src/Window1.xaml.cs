@@ -845,10 +845,9 @@ namespace PELSAFEN._3D
                 }
 
                 SetHudList();
-                var connection = "Data Source=" + ConfigurationManager.AppSettings["Database"].ToString() + ";Database='Demo_PelsaFen_Reporting';Persist Security Info=False;Integrated Security=SSPI; Connect Timeout=120;Min Pool Size = 10; Max Pool Size = 100";
                 
 
-                using SqlConnection con = new SqlConnection(connection);
+                using SqlConnection con = ReportingConnection();
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = con;
                 cmd.CommandType = CommandType.Text;
@@ -1325,8 +1324,7 @@ namespace PELSAFEN._3D
 
         private string getWorkerData()
         {
-            var connection = "Data Source=" + ConfigurationManager.AppSettings["Database"].ToString() + ";Database='Demo_PelsaFen_Reporting';Persist Security Info=False;Integrated Security=SSPI; Connect Timeout=120;Min Pool Size = 10; Max Pool Size = 100";
-            using SqlConnection con = new SqlConnection(connection);
+            using SqlConnection con = ReportingConnection();
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = con;
             cmd.CommandType = CommandType.StoredProcedure;
@@ -1385,7 +1383,7 @@ namespace PELSAFEN._3D
             }
             else
             {
-                using SqlConnection con = CaseConnection();
+                using SqlConnection con = ReportingConnection();
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = con;
                 cmd.CommandType = CommandType.Text;
@@ -1449,7 +1447,7 @@ namespace PELSAFEN._3D
         //Every case, newest first
         private void LoadCases()
         {
-            using SqlConnection con = CaseConnection();
+            using SqlConnection con = ReportingConnection();
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = con;
             cmd.CommandType = CommandType.Text;
@@ -1462,7 +1460,7 @@ namespace PELSAFEN._3D
             caseDataGrid.ItemsSource = cases.DefaultView;
         }
 
-        private SqlConnection CaseConnection()
+        private SqlConnection ReportingConnection()
         {
             return new SqlConnection("Data Source=" + ConfigurationManager.AppSettings["Database"].ToString() + ";Database='Demo_PelsaFen_Reporting';Persist Security Info=False;Integrated Security=SSPI; Connect Timeout=120;Min Pool Size = 10; Max Pool Size = 100");
         }
